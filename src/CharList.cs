@@ -1,0 +1,9 @@
+using Malee;
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CharList : ReorderableArray<CharacterLoaderScriptable>
+{
+
+}

@@ -1,0 +1,136 @@
+using UnityEngine;
+using System.Collections;
+using System;
+using System.IO;
+using System.Collections.Generic;
+
+namespace SimpleJSON{
+/// <summary>
+/// List-backed array that ignores string keys, so Add(key, item) and this[key] = v both append.
+/// </summary>
+public class JSONArray : JSONNode, IEnumerable 
+{
+    private List<JSONNode> m_List = new List<JSONNode>();
+    public JSONArray() { }
+
+		public override JSONNode this[int aIndex] 
+		{ 
+			get 
+			{ 
+				// Out-of-range reads return a lazy placeholder instead of throwing. Out-of-range
+				// writes append, so setting [5] on two items lands at index 2.
+				if (aIndex<0 || aIndex >= m_List.Count) 
+					return new JSONLazyCreator(this); 
+				return m_List[aIndex]; 
+			} 
+			set 
+			{ 
+				if (aIndex<0 || aIndex >= m_List.Count) 
+					m_List.Add(value); 
+				else 
+					m_List[aIndex] = value; 
+			} 
+		}
+		public override JSONNode this[string aKey] 
+		{ 
+			get { return new JSONLazyCreator(this); } 
+			set { m_List.Add(value); }
+		}
+    public override int Count 
+    {
+        get { return m_List.Count; }
+    }
+
+    public override void Add(string aKey, JSONNode aItem)
+    {
+        m_List.Add(aItem);
+    }	
+		public override JSONNode Remove(int aIndex)
+		{
+			if (aIndex<0 || aIndex >= m_List.Count) 
+				return null;
+			JSONNode tmp = m_List[aIndex];
+			m_List.RemoveAt(aIndex);
+			return tmp;
+		}
+		/// <summary>
+		/// Returns aNode whether or not it was in the list.
+		/// </summary>
+		public override JSONNode Remove(JSONNode aNode)
+		{
+            m_List.Remove(aNode);
+			return aNode;
+		}
+        
+    public override IEnumerable<JSONNode> Children
+    {
+        get
+        {
+            foreach(JSONNode N in m_List)
+                yield return N;
+        }
+    }
+    public IEnumerator GetEnumerator()
+    {
+        foreach(JSONNode N in m_List)
+            yield return N;
+    }
+
+    public override string ToString()
+    {
+        string tmp = "[ ";
+        foreach (JSONNode N in m_List)
+        {
+            if (tmp.Length > 2)
+                tmp += ", ";
+            tmp += N.ToString();
+        }
+        tmp += " ]";
+        return tmp;
+    }
+
+    public override string ToString(string aPrefix)
+    {
+
+        string tmp = "[ ";
+        foreach (JSONNode N in m_List)
+        {
+            if (tmp.Length > 3)
+                tmp += ", ";
+			tmp+= "\n" + aPrefix+"   "; 
+            tmp += N.ToString(aPrefix + "   ");
+        }
+		tmp += "\n" + aPrefix + "]";
+        return tmp;
+    }
+	
+	public override string ToJSON (int prefix)
+	{
+		string s = new string (' ', (prefix + 1) * 2);
+		string s2 = "[ ";
+		foreach (JSONNode n2 in m_List) {
+
+			if (s2.Length > 3)
+				s2 += ", ";
+			s2 += ("\n" + s);
+			s2 += n2.ToJSON (prefix + 1);
+
+		}
+		s2 += ("\n" + s + "]");
+		return s2;
+	}
+	
+	/// <summary>
+	/// Layout is the Array tag byte, then the count as a 4-byte int, then each child in order.
+	/// </summary>
+	public override void Serialize(System.IO.BinaryWriter aWriter)
+    {
+        aWriter.Write((byte)JSONBinaryTag.Array);
+        aWriter.Write(m_List.Count);
+        for(int i = 0; i < m_List.Count; i++)
+        {
+            m_List[i].Serialize(aWriter);
+        }
+    }
+}
+}
