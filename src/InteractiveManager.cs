@@ -45,6 +45,8 @@ public class InteractiveManager : MonoBehaviour
     /// </summary>
     public static string exchangeKeyword = string.Empty;
     public string serverlocal = "http://203.0.113.15/configproject";
+    // The config and time server that LoadTime and LoadADSettings ask.
+    public string server = "http://203.0.113.15";
     public string gameName = "Fishybits2";
     public string platform = "Android";
     public bool isShowAd = true;
@@ -179,7 +181,7 @@ public class InteractiveManager : MonoBehaviour
             // Invoked by method name, so renaming Exit silently stops the shutdown.
             Invoke("Exit", 2f);
         }
-        string s = "http://203.0.113.15/datetime.php";
+        string s = server + "/datetime.php";
         DateTime dt = DateTime.Now;
         WWW w = new WWW(s);
         yield return w;
@@ -514,7 +516,7 @@ public class InteractiveManager : MonoBehaviour
 
         // Uses the channel known at call time. For example, "defaultchannel" requests
         // name=defaultchannelConfig.
-        string web = "http://203.0.113.15/setting/jsonServerSetting.php?name=" + channelName + "Config&appid=" + appid;
+        string web = server + "/setting/jsonServerSetting.php?name=" + channelName + "Config&appid=" + appid;
 
         WWW w = new WWW(web);
         yield return w;

@@ -1,0 +1,5 @@
+public enum BuffMode
+{
+    JuniorBuff,
+    SeniorBuff
+}

@@ -1,0 +1,9 @@
+public class Egg
+{
+    public enum Rarity
+    {
+        Common,
+        Rare,
+        Epic
+    }
+}

@@ -1,0 +1,9 @@
+public class PopupWindowContainer
+{
+    public enum PopupIDs
+    {
+        SingleOption,
+        Buff,
+        AdCrab
+    }
+}
