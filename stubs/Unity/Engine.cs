@@ -202,7 +202,6 @@ namespace UnityEngine
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         // No rotation or scale enters the world position here.
         public Vector3 position

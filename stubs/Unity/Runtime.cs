@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Escape, Return, Space }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
@@ -67,7 +67,6 @@ namespace UnityEngine
         static readonly System.Random random = new System.Random();
         // The upper bound is left out.
         public static int Range(int min, int max) => random.Next(min, max);
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
