@@ -68,10 +68,9 @@ public static class Host
     static CoinRewardButton CoinButton(string path, string adId, bool adCoins, Action<CoinRewardButton> onClick)
     {
         var coins = Add<CoinRewardButton>(path);
-        Button(path, "", () => onClick(coins));
+        coins.textTitle = Button(path, "", () => onClick(coins)).GetComponent<Text>();
         coins.AD_ID = adId;
         coins.isAdCoinsButtom = adCoins;
-        coins.textTitle = Obj(path).GetComponent<Text>();
         return coins;
     }
 
@@ -145,15 +144,13 @@ public static class Host
         CoinButton("AD_MegaChest/Btn Buy", "ChestVideo", false, c => c.ADButtoClick());
 
         var coinEgg = Add<EggCoinPurchaseButton>("Shop/Egg Coin Purchase");
-        Button("Shop/Egg Coin Purchase", "", coinEgg.BuyProduct);
+        Set(coinEgg, "costText", Button("Shop/Egg Coin Purchase", "", coinEgg.BuyProduct).GetComponent<Text>());
         Set(coinEgg, "rarity", Egg.Rarity.Common);
         Set(coinEgg, "cost", 100);
-        Set(coinEgg, "costText", Obj("Shop/Egg Coin Purchase").GetComponent<Text>());
         var egg = Add<EggPurchase>("Shop/Egg Purchase");
-        Button("Shop/Egg Purchase", "", egg.Purchase);
+        Set(egg, "costText", Button("Shop/Egg Purchase", "", egg.Purchase).GetComponent<Text>());
         Set(egg, "rarityToUnlock", Egg.Rarity.Rare);
         Set(egg, "coinCost", 300);
-        Set(egg, "costText", Obj("Shop/Egg Purchase").GetComponent<Text>());
         var sound = Add<PlayUIAudio>("Shop/Btn Sound");
         Button("Shop/Btn Sound", "Sound", () => sound.PlayClip("UI_Select"));
         Add<OnEnableAudio>("UnlockFish");

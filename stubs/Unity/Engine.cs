@@ -318,7 +318,8 @@ namespace UnityEngine
 
         static List<Behaviour> Live() => AllObjects().SelectMany(g => g.components).OfType<Behaviour>().Where(b => b.live).ToList();
 
-        static bool Ready(object wait) => wait is WaitForSeconds w ? Time.time >= w.until : wait is Coroutine c ? c.done : wait is not WWW www || www.isDone;
+        // A WWW is done once made, so it resumes in the next frame as null does.
+        static bool Ready(object wait) => wait is WaitForSeconds w ? Time.time >= w.until : wait is not Coroutine c || c.done;
 
         internal static Coroutine Start(Coroutine c)
         {
