@@ -69,6 +69,9 @@ public class BuffScript : MonoBehaviour
         var aInfo = new PopupMessageBase.PopupInfo("使用初级Buff?", null, popupContent, buttonText, PopupWindowContainer.PopupIDs.Buff,
             () => { 
                     StartBuff(BuffMode.JuniorBuff, 60); 
+                    // Only a junior use records today's date, which the daily reset check compares
+                    // against; a boost resumed at the next start leaves it.
+                    PlayerPrefs.SetString(dailyBuffTimesString, System.DateTime.Now.ToString("yyyy-MM-dd"));
                     // Post-decrement assignment inside the ternary both lowers the in-memory count
                     // and stores the new value; at zero it stores 0 and leaves the field
                     // unchanged.
@@ -90,9 +93,6 @@ public class BuffScript : MonoBehaviour
                 player.decayRates = 0.2f;
                 player.expRates = 1.5f;
                 PointsPopupPool.instance.SetTextColor("5AFFFFFF");//5A FF FF FF
-                // Only the junior boost records today's date, which the daily reset check compares
-                // against.
-                PlayerPrefs.SetString(dailyBuffTimesString, System.DateTime.Now.ToString("yyyy-MM-dd"));
                 break;
             case BuffMode.SeniorBuff:
                 player.decayRates = 0.4f;

@@ -109,6 +109,8 @@ public class CoinRewardButton : MonoBehaviour
 
         if (PlayerPrefs.GetInt("isAdCd") == 1)
         {
+            // Takes up the saved seconds, which the button that ended the last cooldown reset.
+            nowtime = PlayerPrefs.GetFloat("nowtime");
             return;
         }
         else if (PlayerPrefs.GetInt("isAdCd") == 0)
@@ -147,7 +149,10 @@ public class CoinRewardButton : MonoBehaviour
                 {
                     transform.GetComponent<Button>().interactable = true;
                 }
-                textTitle.text = rewardamount + "硬币";
+                if (isAdCoinsButtom)
+                {
+                    textTitle.text = rewardamount + "硬币";
+                }
             }
         }
 
@@ -303,9 +308,10 @@ public class CoinRewardButton : MonoBehaviour
 
         Debug.Log("AdCrabUsed set to false in ShowAdCrabAd");
         // showadTimer counts views toward the cooldown, and dailyCount counts views toward the
-        // daily limit. Both are saved before AdCd reads them.
-        showadTimer++;
-        dailyCount++;
+        // daily limit, each from the saved count that every button shares. Both are saved before
+        // AdCd reads them.
+        showadTimer = PlayerPrefs.GetInt("showadTimer") + 1;
+        dailyCount = PlayerPrefs.GetInt("dailyShowAd") + 1;
         PlayerPrefs.SetInt("dailyShowAd", dailyCount);
         PlayerPrefs.SetInt("showadTimer", showadTimer);
         Debug.Log("Adtimer:"+showadTimer);

@@ -39,7 +39,8 @@ public class CountDownScript : MonoBehaviour
         this.seconds = seconds;
         PlayerPrefs.SetInt(pid, (int)seconds);
         // With a delay of 0, the first tick runs immediately, so the display begins one second
-        // below the start value.
+        // below the start value. A countdown already running is replaced.
+        CancelInvoke();
         InvokeRepeating("CountDownCalculate", 0f, 1f);
     }
 
@@ -50,12 +51,11 @@ public class CountDownScript : MonoBehaviour
     {
         seconds--;
         //显示在这里
-        if (!mtext)
+        if (mtext)
         {
-            return;
+            // message is a format string. {0} receives the remaining seconds.
+            mtext.text = string.Format(message, seconds);
         }
-        // message is a format string. {0} receives the remaining seconds.
-        mtext.text = string.Format(message, seconds);
         PlayerPrefs.SetInt(pid, (int)seconds);
         Debug.Log("CountDownCalculate");
         if (seconds <= 0)

@@ -30,10 +30,9 @@ public class DebugConsole : MonoBehaviour
     const float PaddingY = 10.0f;
     const float SpacingY = 0.0f;
     /// <summary>
-    /// Covers the screen minus padding, using the screen size at the moment this component is
-    /// created.
+    /// Covers the screen minus padding, using the screen size at the moment this component awakes.
     /// </summary>
-    Rect m_rect = new Rect(PaddingX, PaddingY, Screen.width - (PaddingX * 2.0f), Screen.height - (PaddingY * 2.0f));
+    Rect m_rect;
     int m_maxCount = 0;
     float m_lineHeight = 0;
 
@@ -136,6 +135,7 @@ public class DebugConsole : MonoBehaviour
         }
 
         s_instance = this;
+        m_rect = new Rect(PaddingX, PaddingY, Screen.width - (PaddingX * 2.0f), Screen.height - (PaddingY * 2.0f));
     }
 
     void OnGUI()

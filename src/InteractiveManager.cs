@@ -516,10 +516,18 @@ public class InteractiveManager : MonoBehaviour
 
         // Uses the channel known at call time. For example, "defaultchannel" requests
         // name=defaultchannelConfig.
-        string web = server + "/setting/jsonServerSetting.php?name=" + channelName + "Config&appid=" + appid;
+        string channel = channelName;
+        string web = server + "/setting/jsonServerSetting.php?name=" + channel + "Config&appid=" + appid;
 
         WWW w = new WWW(web);
         yield return w;
+
+        // A load for a channel that SetSDKInfo has since replaced leaves the settings to the newer
+        // load.
+        if (channel != channelName)
+        {
+            yield break;
+        }
 
         if (w.isDone && w.error == null && !string.IsNullOrEmpty(w.text))
         {

@@ -213,6 +213,12 @@ public class GameplayTests : GameTest
         Assert.InRange(Coins, 1200, 1999);
         Assert.Equal(0, AdManager.inst.watchRewardVideoCount);
         Assert.Equal("0/5次", Find<Text>("Leaderboard/Btn Leaderboard").text);
+        Play("wait 300");
+        for (int i = 0; i < 5; i++) Play("click Btn Achivements", "click PopupWindow/Btn Ok");
+        Play("wait 1.5");
+        Assert.Equal(("4:58", "5/5次"), (Find<Text>("Btn Achivements").text, Find<Text>("Leaderboard/Btn Leaderboard").text));
+        Play("wait 300");
+        Assert.True(Find<Button>("Btn Achivements").interactable);
     }
 
     [Fact]

@@ -150,9 +150,14 @@ namespace UnityEngine
             foreach (var child in transform.children.ToArray()) child.gameObject.Refresh();
         }
 
+        internal static bool constructing;
+
         public T AddComponent<T>() where T : Component, new()
         {
-            var c = new T { gameObject = this };
+            constructing = true;
+            T c;
+            try { c = new T { gameObject = this }; }
+            finally { constructing = false; }
             components.Add(c);
             (c as Behaviour)?.Refresh();
             return c;

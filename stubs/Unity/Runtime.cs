@@ -98,7 +98,14 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width = 1080, height = 1920;
+        static int w = 1080, h = 1920;
+        public static int width { get => Read(w); set => w = value; }
+        public static int height { get => Read(h); set => h = value; }
+
+        // As in Unity, a component's constructor or field initializer may not ask the screen size.
+        static int Read(int size) => GameObject.constructing
+            ? throw new InvalidOperationException("Screen size is not allowed to be read from a MonoBehaviour constructor or field initializer; read it in Awake or Start instead.")
+            : size;
     }
 
     public class TextAsset : Object
