@@ -6,12 +6,12 @@ public class BackgroundKit : MonoBehaviour {
 
     private void OnDrawGizmosSelected() {
         Gizmos.color = ColorDefs.DarkGoldenrod;
-        Gizmos.DrawWireCube(base.transform.position.xy() + backgroundRect.position, backgroundRect.size);
+        Gizmos.DrawWireCube(transform.position.xy() + backgroundRect.position, backgroundRect.size);
     }
 
     public bool CheckPointInRect(Vector3 position) {
         // Adding half the size makes backgroundRect.position the rect's centre, matching the drawn
         // gizmo.
-        return backgroundRect.Contains(position - base.transform.position + backgroundRect.size.asVec3(0) * 0.5f);
+        return backgroundRect.Contains(position - transform.position + backgroundRect.size.asVec3(0) * 0.5f);
     }
 }

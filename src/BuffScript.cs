@@ -34,7 +34,7 @@ public class BuffScript : MonoBehaviour
         // including 0, ends it.
         if(newTime <= buffTime && newTime > 0)
         {
-            StartBuff((BuffMode)System.Enum.ToObject(typeof(BuffMode), PlayerPrefs.GetInt(buffModeString, 0)), newTime);
+            StartBuff((BuffMode)PlayerPrefs.GetInt(buffModeString, 0), newTime);
         }
         else
         {
@@ -151,11 +151,11 @@ public class BuffScript : MonoBehaviour
         // defaults to 5 instead of resetting.
         DateTime lastTime = Convert.ToDateTime(PlayerPrefs.GetString(dailyBuffTimesString, dt.ToString("yyyy-MM-dd")));
         TimeSpan ts1 = new TimeSpan(dt.Ticks);
-        TimeSpan ts2 = new TimeSpan(Convert.ToDateTime(lastTime).Ticks);
+        TimeSpan ts2 = new TimeSpan(lastTime.Ticks);
         var ts = ts1.Subtract(ts2).Duration();
         // A stored date later than now (clock moved back) also resets the count, not only a gap of
         // a full day or more.
-        if (ts.Days >= 1 || dt.Ticks < Convert.ToDateTime(lastTime).Ticks)
+        if (ts.Days >= 1 || dt.Ticks < lastTime.Ticks)
         {
             Debug.Log("ResetJuniorBuffNum");
             PlayerPrefs.SetString(dailyBuffTimesString, System.DateTime.Now.ToString("yyyy-MM-dd"));// set date to today

@@ -35,7 +35,7 @@ public class ChannelSplashsSetting : MonoBehaviour
             return;
 
         SplashScreenManager t = GetComponent<SplashScreenManager>();
-        foreach (System.Collections.Generic.KeyValuePair<string, Texture2D[]> item in channelSplashsDic)
+        foreach (KeyValuePair<string, Texture2D[]> item in channelSplashsDic)
         {
             // Case-insensitive substring match, so a key "ab" matches channel "xAbY"; dictionary
             // order decides which key wins if several match.

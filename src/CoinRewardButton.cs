@@ -41,7 +41,7 @@ public class CoinRewardButton : MonoBehaviour
 
             // The date is stored as yyyyMMdd, so Update detects a new day by plain string
             // comparison.
-            string time = string.Format("{0}", DateTime.Now.ToString("yyyyMMdd"));
+            string time = DateTime.Now.ToString("yyyyMMdd");
             PlayerPrefs.SetString("nowTime", time);
             Debug.Log("nowTime-----"+PlayerPrefs.GetString("nowTime"));
         }
@@ -81,7 +81,7 @@ public class CoinRewardButton : MonoBehaviour
       
         // When the saved date differs from today, the daily view count resets to 0 and the limit
         // overlay is hidden again.
-        string time = string.Format("{0}", DateTime.Now.ToString("yyyyMMdd"));
+        string time = DateTime.Now.ToString("yyyyMMdd");
         if (time.Equals(PlayerPrefs.GetString("nowTime")))
         {
             
