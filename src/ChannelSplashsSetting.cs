@@ -34,7 +34,7 @@ public class ChannelSplashsSetting : MonoBehaviour
         if (channelSplashsDic.Count <= 0)
             return;
 
-        SplashScreenManager t = GetComponent<SplashScreenManager>();
+        SplashScreenManager splashScreenManager = GetComponent<SplashScreenManager>();
         foreach (KeyValuePair<string, Texture2D[]> item in channelSplashsDic)
         {
             // Case-insensitive substring match, so a key "ab" matches channel "xAbY"; dictionary
@@ -44,7 +44,7 @@ public class ChannelSplashsSetting : MonoBehaviour
                 currentSplashes = item.Value;
                 // Channel splashes go first, then the existing ones: 2 channel plus 3 standard
                 // gives 5.
-                int lenNew = currentSplashes.Length + t.splashes.Length;
+                int lenNew = currentSplashes.Length + splashScreenManager.splashes.Length;
                 Texture2D[] temp = new Texture2D[lenNew];
                 for (int i = 0; i < currentSplashes.Length; i++)
                 {
@@ -52,9 +52,9 @@ public class ChannelSplashsSetting : MonoBehaviour
                 }
                 for (int i = currentSplashes.Length; i < lenNew; i++)
                 {
-                    temp[i] = t.splashes[i - currentSplashes.Length];
+                    temp[i] = splashScreenManager.splashes[i - currentSplashes.Length];
                 }
-                t.splashes = temp;
+                splashScreenManager.splashes = temp;
                 // Only the first matching channel is prepended.
                 break;
             }

@@ -106,18 +106,18 @@ public class JSONArray : JSONNode, IEnumerable
 	
 	public override string ToJSON (int prefix)
 	{
-		string s = new string (' ', (prefix + 1) * 2);
-		string s2 = "[ ";
-		foreach (JSONNode n2 in m_List) {
+		string indent = new string (' ', (prefix + 1) * 2);
+		string tmp = "[ ";
+		foreach (JSONNode N in m_List) {
 
-			if (s2.Length > 3)
-				s2 += ", ";
-			s2 += ("\n" + s);
-			s2 += n2.ToJSON (prefix + 1);
+			if (tmp.Length > 3)
+				tmp += ", ";
+			tmp += "\n" + indent;
+			tmp += N.ToJSON (prefix + 1);
 
 		}
-		s2 += ("\n" + s + "]");
-		return s2;
+		tmp += "\n" + indent + "]";
+		return tmp;
 	}
 	
 	/// <summary>

@@ -65,17 +65,17 @@ public class JSONClass : JSONNode
 
     public override string ToJSON(int prefix)
     {
-        string s = new string(' ', (prefix + 1) * 2);
-        string s2 = "{ ";
+        string indent = new string(' ', (prefix + 1) * 2);
+        string tmp = "{ ";
         foreach (KeyValuePair<string, JSONNode> N in m_Dict)
         {
-            if (s2.Length > 3)
-                s2 += ", ";
-            s2 += "\n" + s;
-            s2 += Quote(N.Key) + " : " + N.Value.ToJSON(prefix + 1);
+            if (tmp.Length > 3)
+                tmp += ", ";
+            tmp += "\n" + indent;
+            tmp += Quote(N.Key) + " : " + N.Value.ToJSON(prefix + 1);
         }
-        s2 += "\n" + s + "}";
-        return s2;
+        tmp += "\n" + indent + "}";
+        return tmp;
     }
 
     /// <summary>
